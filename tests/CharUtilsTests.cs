@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using System.Drawing;
+using SelneRel;
+using Xunit;
+
+namespace SelneRel.Tests
+{
+    public class CharUtilsTests
+    {
+        private static readonly List<float> Xs = new List<float> { 5, 10, 20, 30 };
+        private static readonly List<float> Ys = new List<float> { 0.8f, 1.5f, 2.6f, 3.9f };
+
+        /// <summary>
+        /// 点的像素坐标（与 Draw、DrawE 相同的换算）
+        /// </summary>
+        private static Point Plotted(CharUtils chart, float x, float y)
+        {
+            return new Point((int)(x * chart.Multi_X + chart.avgMargin), (int)(chart.MaxY - y * chart.Multi_Y + chart.avgMargin));
+        }
+
+        /// <summary>
+        /// 区域内颜色为 color 的像素个数
+        /// </summary>
+        private static int Count(Bitmap image, Color color, Rectangle area)
+        {
+            int count = 0;
+            area.Intersect(new Rectangle(0, 0, image.Width, image.Height));
+            for (int x = area.Left; x < area.Right; x++)
+            {
+                for (int y = area.Top; y < area.Bottom; y++)
+                {
+                    if (image.GetPixel(x, y).ToArgb() == color.ToArgb())
+                    {
+                        count++;
+                    }
+                }
+            }
+            return count;
+        }
+
+        /// <summary>
+        /// 以 p 为中心、半径 r 的方形区域
+        /// </summary>
+        private static Rectangle Around(Point p, int r)
+        {
+            return new Rectangle(p.X - r, p.Y - r, 2 * r + 1, 2 * r + 1);
+        }
+
+        private static Rectangle Whole(Bitmap image)
+        {
+            return new Rectangle(0, 0, image.Width, image.Height);
+        }
+
+        [Fact]
+        public void DtChartFramesAndPlotsThePoints()
+        {
+            CharUtils chart = new CharUtils { PointColor = Brushes.Magenta };
+            chart.DrawX(32.1f, 4.1f);
+            chart.Draw(Xs, Ys);
+
+            Assert.Equal(new Size(560, 400), chart.image.Size);
+            Assert.Equal(360, chart.MaxX);
+            Assert.Equal(280, chart.MaxY);
+            Assert.Equal(215, chart.Y25);
+            for (int i = 0; i < Xs.Count; i++)
+            {
+                Assert.NotEqual(0, Count(chart.image, Color.Magenta, Around(Plotted(chart, Xs[i], Ys[i]), 1)));
+            }
+        }
+
+        [Fact]
+        public void ExposureCurvePlotsTimesUnderOneMinuteBelowTheZeroLine()
+        {
+            CharUtils chart = new CharUtils { PointColor = Brushes.Magenta };
+            chart.DrawEX(30, 1.5f);
+            chart.DrawE(new List<float> { 5, 15, 25 }, new List<float> { -0.5f, 0.6f, 1.4f });
+
+            Assert.Equal(chart.MaxY + chart.Margin + 2 * 20, chart.image.Height);
+            Point p = Plotted(chart, 5, -0.5f);
+            Assert.InRange(p.Y, chart.MaxY + chart.avgMargin + 1, chart.MaxY + chart.avgMargin + 2 * 20 - 1);
+            Assert.NotEqual(0, Count(chart.image, Color.Magenta, Around(p, 1)));
+        }
+
+        [Fact]
+        public void AxesArePaddedPastTheData()
+        {
+            CharUtils chart = new CharUtils();
+            chart.DrawX(30, 4);
+            Assert.Equal(320, chart.MaxX);
+            Assert.Equal(220, chart.MaxY);
+            chart.DrawEX(32.1f, 4.1f);
+            Assert.Equal(360, chart.MaxX);
+            Assert.Equal(280, chart.MaxY);
+        }
+
+        [Fact]
+        public void GridAndScaleCanBeHidden()
+        {
+            CharUtils chart = new CharUtils();
+            chart.DrawEX(30, 1.5f);
+            Assert.NotEqual(0, Count(chart.image, chart.GridColor, Whole(chart.image)));
+            Assert.NotEqual(0, Count(chart.image, Color.Red, Whole(chart.image)));
+
+            chart.IsShowGrid = false;
+            chart.DrawEX(30, 1.5f);
+            Assert.Equal(0, Count(chart.image, chart.GridColor, Whole(chart.image)));
+
+            chart.IsShowGrid = true;
+            chart.IsShowScale = false;
+            chart.DrawX(30, 1.5f);
+            Assert.Equal(0, Count(chart.image, Color.Red, Whole(chart.image)));
+        }
+
+        [Theory]
+        [InlineData(CharUtils.ELineType.Line)]
+        [InlineData(CharUtils.ELineType.Curve)]
+        public void LineTypesJoinThePoints(CharUtils.ELineType lineType)
+        {
+            CharUtils chart = new CharUtils { LineType = lineType, PointColor = Brushes.Magenta };
+            chart.DrawX(30, 4);
+            chart.Draw(new List<float> { 5, 12 }, new List<float> { 1, 2.4f });
+
+            Point a = Plotted(chart, 5, 1);
+            Point b = Plotted(chart, 12, 2.4f);
+            Assert.NotEqual(0, Count(chart.image, Color.Black, Around(new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2), 1)));
+        }
+    }
+}
