@@ -407,13 +407,11 @@ namespace SelneRel
                     points.Add(p);
                 }
             }
-            // GDI+ DrawLines and DrawCurve need at least two points and throw otherwise. This
-            // includes the empty list left when the inputs do not match.
-            if (LineType == ELineType.Line)
+            if (LineType == ELineType.Line && points.Count > 1)
             {
                 g.DrawLines(new Pen(LineColor, LineSize), points.ToArray());
             }
-            if (LineType == ELineType.Curve)
+            if (LineType == ELineType.Curve && points.Count > 1)
             {
                 g.DrawCurve(new Pen(LineColor, LineSize), points.ToArray());
             }
@@ -461,11 +459,11 @@ namespace SelneRel
                     points.Add(p);
                 }
             }
-            if (LineType == ELineType.Line)
+            if (LineType == ELineType.Line && points.Count > 1)
             {
                 g.DrawLines(new Pen(LineColor, LineSize), points.ToArray());
             }
-            if (LineType == ELineType.Curve)
+            if (LineType == ELineType.Curve && points.Count > 1)
             {
                 g.DrawCurve(new Pen(LineColor, LineSize), points.ToArray());
             }

@@ -124,5 +124,25 @@ namespace SelneRel.Tests
             Point b = Plotted(chart, 12, 2.4f);
             Assert.NotEqual(0, Count(chart.image, Color.Black, Around(new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2), 1)));
         }
+
+        [Fact]
+        public void FewerThanTwoPointsAreNotJoined()
+        {
+            CharUtils chart = new CharUtils { PointColor = Brushes.Magenta };
+            chart.DrawX(32.1f, 4.1f);
+            chart.Draw(new List<float> { 10 }, new List<float> { 1.5f });
+            Assert.NotEqual(0, Count(chart.image, Color.Magenta, Around(Plotted(chart, 10, 1.5f), 1)));
+
+            chart.DrawEX(32.1f, 4.1f);
+            Bitmap frame = new Bitmap(chart.image);
+            chart.DrawE(new List<float> { 10, 20 }, new List<float> { 1.5f });
+            for (int x = 0; x < frame.Width; x++)
+            {
+                for (int y = 0; y < frame.Height; y++)
+                {
+                    Assert.Equal(frame.GetPixel(x, y), chart.image.GetPixel(x, y));
+                }
+            }
+        }
     }
 }
