@@ -422,8 +422,7 @@ namespace SelneRel
                     for (int i = 0; i < Point_X.Count; i++)
                     {
                         Font pointFont = new Font("微软雅黑", 7, FontStyle.Bold);
-                        // Label position uses the raw X value and unscaled Y, not p.
-                        g.DrawString("(" + Point_X[i].ToString() + "," + Point_Y[i].ToString() + ")".ToString(), pointFont, TitleColor, Point_X[i], MaxY - Point_Y[i] + avgMargin);
+                        g.DrawString("(" + Point_X[i].ToString() + "," + Point_Y[i].ToString() + ")".ToString(), pointFont, TitleColor, points[i].X, points[i].Y);
                     }
                 }
             }
@@ -474,7 +473,7 @@ namespace SelneRel
                     for (int i = 0; i < Point_X.Count; i++)
                     {
                         Font pointFont = new Font("微软雅黑", 7, FontStyle.Bold);
-                        g.DrawString("(" + Point_X[i].ToString() + "," + Point_Y[i].ToString() + ")".ToString(), pointFont, TitleColor, Point_X[i], MaxY - Point_Y[i] + avgMargin);
+                        g.DrawString("(" + Point_X[i].ToString() + "," + Point_Y[i].ToString() + ")".ToString(), pointFont, TitleColor, points[i].X, points[i].Y);
                     }
                 }
             }

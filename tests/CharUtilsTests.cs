@@ -144,5 +144,17 @@ namespace SelneRel.Tests
                 }
             }
         }
+
+        [Fact]
+        public void PointTitlesStandBesideTheirPoints()
+        {
+            CharUtils chart = new CharUtils { IsShowTitle = true, TitleColor = Brushes.Lime };
+            chart.DrawEX(32.1f, 4.1f);
+            chart.DrawE(Xs, Ys);
+
+            Point p = Plotted(chart, Xs[2], Ys[2]);
+            Assert.NotEqual(0, Count(chart.image, Color.Lime, new Rectangle(p.X, p.Y, 60, 15)));
+            Assert.Equal(0, Count(chart.image, Color.Lime, new Rectangle(0, 0, chart.avgMargin, chart.image.Height)));
+        }
     }
 }
