@@ -429,6 +429,9 @@ namespace SelneRel
             if (!string.IsNullOrEmpty(Title))
             {
                 Font titleFont = new Font("微软雅黑", 7, FontStyle.Bold);
+                // Centred over the plot box, just above the axis caption at avgMargin - 25.
+                SizeF titleSize = g.MeasureString(Title, titleFont);
+                g.DrawString(Title, titleFont, TitleColor, avgMargin + (MaxX - titleSize.Width) / 2, avgMargin - 25 - titleSize.Height);
             }
             g.Dispose();
             return true;
@@ -480,6 +483,9 @@ namespace SelneRel
             if (!string.IsNullOrEmpty(Title))
             {
                 Font titleFont = new Font("微软雅黑", 7, FontStyle.Bold);
+                // Centred over the plot box, just above the axis caption at avgMargin - 25.
+                SizeF titleSize = g.MeasureString(Title, titleFont);
+                g.DrawString(Title, titleFont, TitleColor, avgMargin + (MaxX - titleSize.Width) / 2, avgMargin - 25 - titleSize.Height);
             }
             g.Dispose();
             return true;

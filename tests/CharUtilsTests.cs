@@ -156,5 +156,20 @@ namespace SelneRel.Tests
             Assert.NotEqual(0, Count(chart.image, Color.Lime, new Rectangle(p.X, p.Y, 60, 15)));
             Assert.Equal(0, Count(chart.image, Color.Lime, new Rectangle(0, 0, chart.avgMargin, chart.image.Height)));
         }
+
+        [Fact]
+        public void TitleIsDrawnAboveThePlotBox()
+        {
+            CharUtils chart = new CharUtils { TitleColor = Brushes.Lime };
+            chart.DrawX(32.1f, 4.1f);
+            chart.Draw(Xs, Ys);
+            Rectangle top = new Rectangle(0, 0, chart.image.Width, chart.avgMargin - 25);
+            Assert.Equal(0, Count(chart.image, Color.Lime, top));
+
+            chart.Title = "D-T";
+            chart.DrawX(32.1f, 4.1f);
+            chart.Draw(Xs, Ys);
+            Assert.NotEqual(0, Count(chart.image, Color.Lime, top));
+        }
     }
 }
