@@ -278,8 +278,7 @@ namespace SelneRel
                 MaxY = MaxY + Scale;
             }
             avgMargin = (int)Math.Floor(Convert.ToDecimal(Margin) / 2);
-            // The extra 80 here plays the role that MarginRight plays in DrawX.
-            int width = MaxX + Margin+80;
+            int width = MaxX + Margin + MarginRight;
             // Scale * 2 holds the two grid rows added below the zero line.
             int height = MaxY + Margin + Scale * 2;
 

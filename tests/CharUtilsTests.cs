@@ -171,5 +171,13 @@ namespace SelneRel.Tests
             chart.Draw(Xs, Ys);
             Assert.NotEqual(0, Count(chart.image, Color.Lime, top));
         }
+
+        [Fact]
+        public void ExposureCurveKeepsMarginRight()
+        {
+            CharUtils chart = new CharUtils { MarginRight = 160 };
+            chart.DrawEX(40, 1.6f);
+            Assert.Equal(chart.MaxX + chart.Margin + 160, chart.image.Width);
+        }
     }
 }
