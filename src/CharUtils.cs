@@ -184,13 +184,14 @@ namespace SelneRel
                 }
                 for (int n = 0; n < numGridY; n++)
                 {
-                    if (n % 2 == 0)
+                    if ((numGridY - n) % 2 != 0)
                     {
                         g.DrawLine(PenGridColor, avgMargin, avgMargin + (Scale * (n + 0)), MaxX + avgMargin, avgMargin + Scale * (n + 0));
                     }
                     else
                     {
-                        // Odd rows stick 5 px out to the left of the box as Y tick marks.
+                        // Rows an even number of steps above the zero line stick 5 px out to the
+                        // left of the box as Y tick marks, beside the Y labels.
                         g.DrawLine(PenGridColor, avgMargin - 5, avgMargin + (Scale * (n + 0)), MaxX + avgMargin, avgMargin + Scale * (n + 0));
                     }
                 }
@@ -312,9 +313,9 @@ namespace SelneRel
                 // The +3 covers the two extra rows below zero plus the closing line.
                 for (int n = 0; n < numGridY+3; n++)
                 {
-                    // Here the odd rows get the left tick. Because the rows start from the top,
-                    // this is the parity that lines the ticks up with the labelled rows.
-                    if (n % 2 != 0)
+                    // Rows are counted from the top but labelled from the zero line, so the
+                    // tick goes where numGridY - n is even, lining it up with the labelled rows.
+                    if ((numGridY - n) % 2 == 0)
                     {
                         g.DrawLine(PenGridColor, avgMargin - 5, avgMargin + (Scale * (n + 0)), MaxX + avgMargin, avgMargin + Scale * (n + 0));
                     }

@@ -94,6 +94,18 @@ namespace SelneRel.Tests
         }
 
         [Fact]
+        public void YTicksStandBesideTheLabelledRows()
+        {
+            CharUtils chart = new CharUtils();
+            chart.DrawX(32.1f, 4.1f);
+            Assert.Equal(chart.GridColor.ToArgb(), chart.image.GetPixel(chart.avgMargin - 3, chart.avgMargin + chart.MaxY - 40).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), chart.image.GetPixel(chart.avgMargin - 3, chart.avgMargin + chart.MaxY - 20).ToArgb());
+            chart.DrawEX(30, 1.5f);
+            Assert.Equal(chart.GridColor.ToArgb(), chart.image.GetPixel(chart.avgMargin - 3, chart.avgMargin + chart.MaxY).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), chart.image.GetPixel(chart.avgMargin - 3, chart.avgMargin + chart.MaxY - 20).ToArgb());
+        }
+
+        [Fact]
         public void GridAndScaleCanBeHidden()
         {
             CharUtils chart = new CharUtils();
