@@ -124,11 +124,11 @@ namespace SelneRel
             // unit is 50 px. Ceiling first, so 32.1 mm gives 33 * 10 = 330 px.
             MaxX = (int)Math.Ceiling(max_X) * Multi_X;
             MaxY = (int)Math.Ceiling(max_Y) * Multi_Y;
-            // Pads the axis past the data by at least one Scale step. With Scale 20: 330 % 20 =
-            // 10, so 330 + 10 + 20 = 360; 300 % 20 = 0, so 300 + 20 = 320.
+            // Rounds the axis up to a whole Scale step and pads it by one more. With Scale 20:
+            // 330 % 20 = 10, so 330 + (20 - 10) + 20 = 360; 300 % 20 = 0, so 300 + 20 = 320.
             if (MaxX % Scale != 0)
             {
-                MaxX = MaxX + MaxX % Scale + Scale;
+                MaxX = MaxX + Scale - MaxX % Scale + Scale;
             }
             else
             {
@@ -136,7 +136,7 @@ namespace SelneRel
             }
             if (MaxY % Scale != 0)
             {
-                MaxY = MaxY + MaxY % Scale + Scale;
+                MaxY = MaxY + Scale - MaxY % Scale + Scale;
             }
             else
             {
@@ -264,7 +264,7 @@ namespace SelneRel
             MaxY = (int)Math.Ceiling(max_Y) * Multi_Y;
             if (MaxX % Scale != 0)
             {
-                MaxX = MaxX + MaxX % Scale + Scale;
+                MaxX = MaxX + Scale - MaxX % Scale + Scale;
             }
             else
             {
@@ -272,7 +272,7 @@ namespace SelneRel
             }
             if (MaxY % Scale != 0)
             {
-                MaxY = MaxY + MaxY % Scale + Scale;
+                MaxY = MaxY + Scale - MaxY % Scale + Scale;
             }
             else
             {

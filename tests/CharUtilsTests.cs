@@ -88,9 +88,10 @@ namespace SelneRel.Tests
             chart.DrawX(30, 4);
             Assert.Equal(320, chart.MaxX);
             Assert.Equal(220, chart.MaxY);
+            chart.Multi_Y = 25;
             chart.DrawEX(32.1f, 4.1f);
             Assert.Equal(360, chart.MaxX);
-            Assert.Equal(280, chart.MaxY);
+            Assert.Equal(160, chart.MaxY);
         }
 
         [Fact]
