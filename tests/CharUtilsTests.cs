@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing;
-using SelneRel;
 using Xunit;
 
 namespace SelneRel.Tests
@@ -24,7 +23,7 @@ namespace SelneRel.Tests
         private static int Count(Bitmap image, Color color, Rectangle area)
         {
             int count = 0;
-            area.Intersect(new Rectangle(0, 0, image.Width, image.Height));
+            area.Intersect(Whole(image));
             for (int x = area.Left; x < area.Right; x++)
             {
                 for (int y = area.Top; y < area.Bottom; y++)
