@@ -175,24 +175,24 @@ namespace SelneRel
                     // drawn on every other step.
                     if (i % 2 == 0)
                     {
-                        g.DrawLine(PenGridColor, avgMargin + Scale * (i + 0), avgMargin, avgMargin + Scale * (i + 0), MaxY + avgMargin + 5);
+                        g.DrawLine(PenGridColor, avgMargin + Scale * i, avgMargin, avgMargin + Scale * i, MaxY + avgMargin + 5);
                     }
                     else
                     {
-                        g.DrawLine(PenGridColor, avgMargin + Scale * (i + 0), avgMargin, avgMargin + Scale * (i + 0), MaxY + avgMargin);
+                        g.DrawLine(PenGridColor, avgMargin + Scale * i, avgMargin, avgMargin + Scale * i, MaxY + avgMargin);
                     }
                 }
                 for (int n = 0; n < numGridY; n++)
                 {
                     if ((numGridY - n) % 2 != 0)
                     {
-                        g.DrawLine(PenGridColor, avgMargin, avgMargin + (Scale * (n + 0)), MaxX + avgMargin, avgMargin + Scale * (n + 0));
+                        g.DrawLine(PenGridColor, avgMargin, avgMargin + Scale * n, MaxX + avgMargin, avgMargin + Scale * n);
                     }
                     else
                     {
                         // Rows an even number of steps above the zero line stick 5 px out to the
                         // left of the box as Y tick marks, beside the Y labels.
-                        g.DrawLine(PenGridColor, avgMargin - 5, avgMargin + (Scale * (n + 0)), MaxX + avgMargin, avgMargin + Scale * (n + 0));
+                        g.DrawLine(PenGridColor, avgMargin - 5, avgMargin + Scale * n, MaxX + avgMargin, avgMargin + Scale * n);
                     }
                 }
             }
@@ -303,11 +303,11 @@ namespace SelneRel
                     {
                         // Columns reach down through the two extra rows, with even columns
                         // extending 5 px past the box as ticks.
-                        g.DrawLine(PenGridColor, avgMargin + Scale * (i + 0), avgMargin, avgMargin + Scale * (i + 0), MaxY + Scale* 2+avgMargin + 5);
+                        g.DrawLine(PenGridColor, avgMargin + Scale * i, avgMargin, avgMargin + Scale * i, MaxY + Scale* 2+avgMargin + 5);
                     }
                     else
                     {
-                        g.DrawLine(PenGridColor, avgMargin + Scale * (i + 0), avgMargin, avgMargin + Scale * (i + 0), MaxY + Scale * 2 + avgMargin);
+                        g.DrawLine(PenGridColor, avgMargin + Scale * i, avgMargin, avgMargin + Scale * i, MaxY + Scale * 2 + avgMargin);
                     }
                 }
                 // The +3 covers the two extra rows below zero plus the closing line.
@@ -317,11 +317,11 @@ namespace SelneRel
                     // tick goes where numGridY - n is even, lining it up with the labelled rows.
                     if ((numGridY - n) % 2 == 0)
                     {
-                        g.DrawLine(PenGridColor, avgMargin - 5, avgMargin + (Scale * (n + 0)), MaxX + avgMargin, avgMargin + Scale * (n + 0));
+                        g.DrawLine(PenGridColor, avgMargin - 5, avgMargin + Scale * n, MaxX + avgMargin, avgMargin + Scale * n);
                     }
                     else
                     {
-                        g.DrawLine(PenGridColor, avgMargin, avgMargin + (Scale * (n + 0)), MaxX + avgMargin, avgMargin + Scale * (n + 0));
+                        g.DrawLine(PenGridColor, avgMargin, avgMargin + Scale * n, MaxX + avgMargin, avgMargin + Scale * n);
                     }
                 }
             }
