@@ -422,7 +422,7 @@ namespace SelneRel
                     for (int i = 0; i < Point_X.Count; i++)
                     {
                         Font pointFont = new Font("微软雅黑", 7, FontStyle.Bold);
-                        g.DrawString("(" + Point_X[i].ToString() + "," + Point_Y[i].ToString() + ")".ToString(), pointFont, TitleColor, points[i].X, points[i].Y);
+                        g.DrawString("(" + Point_X[i].ToString() + "," + Point_Y[i].ToString() + ")", pointFont, TitleColor, points[i].X, points[i].Y);
                     }
                 }
             }
@@ -476,7 +476,7 @@ namespace SelneRel
                     for (int i = 0; i < Point_X.Count; i++)
                     {
                         Font pointFont = new Font("微软雅黑", 7, FontStyle.Bold);
-                        g.DrawString("(" + Point_X[i].ToString() + "," + Point_Y[i].ToString() + ")".ToString(), pointFont, TitleColor, points[i].X, points[i].Y);
+                        g.DrawString("(" + Point_X[i].ToString() + "," + Point_Y[i].ToString() + ")", pointFont, TitleColor, points[i].X, points[i].Y);
                     }
                 }
             }
