@@ -387,8 +387,6 @@ namespace SelneRel
         public bool Draw(List<float> Point_X, List<float> Point_Y)
         {
             Graphics g = Graphics.FromImage(image);
-            Font scaleFont = new Font("微软雅黑", 9, FontStyle.Regular);
-            LinearGradientBrush brush = new LinearGradientBrush(new Rectangle(0, 0, image.Width, image.Height), GridColor, GridColor, 0, true);
             List<PointF> points = new List<PointF>();
             if (Point_X.Count == Point_Y.Count && Point_X.Count != 0)
             {
@@ -445,8 +443,6 @@ namespace SelneRel
         public bool DrawE(List<float> Point_X, List<float> Point_Y)
         {
             Graphics g = Graphics.FromImage(image);
-            Font scaleFont = new Font("微软雅黑", 9, FontStyle.Regular);
-            LinearGradientBrush brush = new LinearGradientBrush(new Rectangle(0, 0, image.Width, image.Height), GridColor, GridColor, 0, true);
             List<PointF> points = new List<PointF>();
             if (Point_X.Count == Point_Y.Count && Point_X.Count != 0)
             {
